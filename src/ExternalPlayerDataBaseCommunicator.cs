@@ -67,6 +67,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport
             catch (Exception ex)
             {
                 CompositeErrorLogger.Error(ex);
+                ImportErrors.Add(ex.Message);
                 return null;
             }
         }
@@ -100,6 +101,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport
             catch (Exception err)
             {
                 CompositeErrorLogger.Error(err);
+                ImportErrors.Add(err.Message);
                 return new List<PlayerModel>();
             }
         }

@@ -347,10 +347,9 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         }
 
         /// <summary>
-        /// Created date uses the culture-dependent default format, while the modified date uses a
-        /// fixed format.
+        /// Both dates use the same fixed format.
         /// </summary>
-        public string Date_Created_Text => CreateDate.ToString();
+        public string Date_Created_Text => CreateDate.ToString("yyyy-MM-dd HH:mm:ss");
         public string Date_Modified_Text => ModifyDate.ToString("yyyy-MM-dd HH:mm:ss");
 
         public int SuspiciousContract

@@ -40,8 +40,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
       public override object HashKey => Id;
 
       /// <summary>
-      /// The unique Id constraint is built here but not included in the returned list, which is
-      /// always empty.
+      /// The unique Id constraint.
       /// </summary>
       public override List<ConstraintDefinition> GetConstraints()
       {
@@ -49,7 +48,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
          ConstraintDefinition constraintDefinition = new ConstraintDefinition("unq_dataqueue_id", false, true, new List<string>() { nameof(Id) },
             null, new List<string>(), false, false);
          constraints.Add(constraintDefinition);
-         return new List<ConstraintDefinition> { };
+         return constraints;
       }
 
       public override string GetTableName()

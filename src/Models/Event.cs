@@ -108,17 +108,18 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
       public SectionEntityList Sections { get; set; }
 
       /// <summary>
-      /// Only sections whose Event_Id matches get this event's Guid, but all passed sections are
-      /// kept in the list. Set Id before calling, or no section is stamped.
+      /// Keeps only sections whose Event_Id matches, and gives them this event's Guid. Set Id
+      /// before calling, or no section is kept.
       /// </summary>
       public void SetSections(List<Section> sections)
       {
-         foreach (var section in sections.Where(s => s.Event_Id == Id).ToList())
+         var mine = sections.Where(s => s.Event_Id == Id).ToList();
+         foreach (var section in mine)
          {
             section.EventGuid = Guid;
          }
 
-         Sections = new SectionEntityList(sections);
+         Sections = new SectionEntityList(mine);
       }
 
       public override List<ConstraintDefinition> GetConstraints()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BellaLin.Bridge.Net5.Domain;
-using BellaLin.Bridge.Net5.Interfaces;
 using BellaLin.Bridge.Net5.Extensions;
 using BellaLin.Framework.Net5.Extensions;
 using BM3Infrastructure.Enums;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BellaLin.Bridgemate3.DapperGeneralSupport.Misc;
 
 namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 {

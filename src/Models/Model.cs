@@ -93,9 +93,9 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
             List<DatabaseFieldInformation> result = new List<DatabaseFieldInformation>();
             foreach (var prop in props)
             {
-                // Field details are read from the first attribute only, so on a property with
-                // several attributes the ColumnProperties attribute must come first.
-                var deleteattributes = prop.CustomAttributes.First();
+                // Field details are read from the ColumnProperties attribute, whatever other
+                // attributes (such as the compiler's nullable marks) the property carries.
+                var deleteattributes = prop.CustomAttributes.First(ca => ca.AttributeType == typeof(ColumnProperties));
                 List<CustomAttributeNamedArgument> attributes = deleteattributes.NamedArguments.ToList();
                 int fieldRank = GetFieldInfoIntValue(attributes, "FieldRank") ;
                 DatabaseFieldInformation info = new DatabaseFieldInformation(prop.Name, prop.PropertyType.Name, fieldRank, GetFieldInfoBoolValue(attributes, "IsPrimaryKey"), GetFieldInfoBoolValue(attributes, "IsAutoIncrement"), GetFieldInfoBoolValue(attributes, "NotNull"), GetFieldInfoBoolValue(attributes, "IsUnique"), GetFieldInfoBoolValue(attributes, "DefaultValueNow"));

@@ -96,15 +96,15 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 		public bool CascadeDelete;
 		public bool CascadeUpdate;
 
-		public ConstraintDefinition(string name, bool isForeignKey, bool isUnique, List<string> keyFields,
-			string referenceTable, List<string> referenceFields, bool cascadeDelete, bool cascadeUpdate)
+		public ConstraintDefinition(string name, bool isForeignKey, bool isUnique, List<string> columnNames,
+			string tableName = null, List<string> primaryKeyColumnNames = null, bool cascadeDelete = false, bool cascadeUpdate = false)
 		{
 			Name = name;
 			IsForeignKey = isForeignKey;
 			IsUnique = isUnique;
-			KeyFields = keyFields;
-			ReferenceTable = referenceTable;
-			ReferenceFields = referenceFields;
+			KeyFields = columnNames;
+			ReferenceTable = tableName;
+			ReferenceFields = primaryKeyColumnNames ?? new List<string>();
 			// The arguments arrive delete-first but are assigned update-first; each still goes to
 			// its own field.
 			CascadeUpdate = cascadeUpdate;

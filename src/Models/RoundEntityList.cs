@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using static BM3Support.CurrentAppInfo;
 
 namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 {

@@ -3,7 +3,7 @@ using BellaLin.Bridgemate3.DapperGeneralSupport.Models;
 using System.Collections.Generic;
 using System.Linq;
 
-using static BM3Infrastructure.Enums;
+using BM3Infrastructure.Enums;
 
 namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 {

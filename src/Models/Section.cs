@@ -7,7 +7,7 @@ using BellaLin.Bridgemate3.Infrastructure;
 using BellaLin.Bridgemate3.Infrastructure.Properties;
 using BellaLin.Framework.Net5.Extensions;
 
-using static BM3Infrastructure.Enums;
+using BM3Infrastructure.Enums;
 
 namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 {

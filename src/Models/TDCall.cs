@@ -2,7 +2,7 @@ using BellaLin.Bridgemate3.DapperGeneralSupport.Models;
 
 using System.Collections.Generic;
 
-using static BM3Infrastructure.Enums;
+using BM3Infrastructure.Enums;
 
 namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 {
