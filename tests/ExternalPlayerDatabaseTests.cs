@@ -1,0 +1,58 @@
+using BellaLin.Bridgemate3.DapperGeneralSupport;
+using Dapper;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+namespace Tests;
+
+public class ExternalPlayerDatabaseTests : IDisposable
+{
+    private readonly string _folder = Directory.CreateTempSubdirectory("players").FullName;
+
+    public void Dispose()
+    {
+        SqliteConnection.ClearAllPools();
+        Directory.Delete(_folder, true);
+    }
+
+    private string PlayerFile()
+    {
+        var path = Path.Combine(_folder, "players.db");
+        using var connection = new SqliteConnection($"Data Source={path}");
+        connection.Execute("CREATE TABLE PlayerNameDatabase (strID TEXT, Name TEXT, ID INTEGER, LastUpdate DATETIME);" +
+            "INSERT INTO PlayerNameDatabase VALUES ('101', 'Ann Marie Lee', 101, '2026-01-05 10:00:00'), ('102', 'Smith', 102, '2026-02-01 09:30:00');");
+        return path;
+    }
+
+    [Fact]
+    public void Communicator_ReadsPlayersFromTheFile()
+    {
+        var path = PlayerFile();
+        IExternalPlayerDataCommunication communicator = new ExternalPlayerDataBaseCommunicator(() => path);
+
+        var ann = communicator.GetPlayer(101);
+        Assert.Equal(("101", "Ann", "Marie Lee"), (ann.PlayerNumberId, ann.FirstName, ann.LastName));
+        Assert.Null(communicator.GetPlayer(999));
+
+        var players = communicator.GetPlayers();
+        Assert.Equal(new[] { ("101", "Ann", "Marie Lee"), ("102", "", "Smith") },
+            players.Select(p => (p.PlayerNumberId, p.FirstName, p.LastName)));
+        Assert.Empty(communicator.ImportErrors);
+    }
+
+    [Fact]
+    public void Communicator_WithAMissingFile_GivesNothingAndKeepsTheError()
+    {
+        var path = Path.Combine(_folder, "missing.db");
+        IExternalPlayerDataCommunication communicator = new ExternalPlayerDataBaseCommunicator(() => path);
+
+        Assert.Null(communicator.GetPlayer(101));
+        Assert.Contains(path, Assert.Single(communicator.ImportErrors));
+        Assert.Empty(communicator.GetPlayers());
+        Assert.Single(communicator.ImportErrors);
+
+        path = PlayerFile();
+        Assert.NotNull(communicator.GetPlayer(101));
+        Assert.Empty(communicator.ImportErrors);
+    }
+}
