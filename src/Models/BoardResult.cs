@@ -408,7 +408,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         public static string AllValuesEnumerationString() => AllDbProperties.ToEnumerationString(",", "@", "");
 
-        public override object HashKey => Id;
+        public override object HashKey => (SectionLetterId, TableNumber, RoundNumber, BoardNumber, ScoringSide);
 
         /// <summary>
         /// Sets the opposing pair number from the movement. A null movement leaves Defender
