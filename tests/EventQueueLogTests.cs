@@ -2,7 +2,6 @@ using BellaLin.Bridgemate3.DapperGeneralSupport;
 using BellaLin.Bridgemate3.Infrastructure.Models;
 using BellaLin.Bridgemate3.Infrastructure.Models.EventQueue;
 using BM3Infrastructure.Enums;
-using Microsoft.Data.Sqlite;
 using PlayerRegistrationDataManagement.Context;
 using Xunit;
 
@@ -11,23 +10,15 @@ namespace Tests;
 /// <summary>
 /// The log's file is one static setting, so these tests run one after another in this class.
 /// </summary>
-public class EventQueueLogTests : IDisposable
+public class EventQueueLogTests : TempFolderTest
 {
-    private readonly string _folder = Directory.CreateTempSubdirectory("eventqueue").FullName;
-
-    public void Dispose()
-    {
-        SqliteConnection.ClearAllPools();
-        Directory.Delete(_folder, true);
-    }
-
     private static SetPlayerDataEventQueueItem PlayerData(string number, string first, string last) =>
         new("S1", 2, B3I_Source.Device, "A", 3, B3I_Direction.NS, 1, B3I_Moment.Full, number, B3I_Direction.East, first, last);
 
     [Fact]
     public async Task Log_StoresPlayerItemsRemovalsAndMovementUpdates_AndReadsBackThePlayerLog()
     {
-        ExternalRegistrationContext.DatabaseFilePath = Path.Combine(_folder, "log.db");
+        ExternalRegistrationContext.DatabaseFilePath = Path.Combine(Folder, "log.db");
         ExternalRegistrationSupport.UpdateDatabase();
 
         var number = new SetPlayerNumberEventQueueItem("S1", 1, B3I_Source.Device, "A", 3, B3I_Direction.NS, 1,
@@ -64,7 +55,7 @@ public class EventQueueLogTests : IDisposable
     [Fact]
     public async Task Log_ThatCannotBeOpened_GivesNeutralResults()
     {
-        ExternalRegistrationContext.DatabaseFilePath = Path.Combine(_folder, "missing", "log.db");
+        ExternalRegistrationContext.DatabaseFilePath = Path.Combine(Folder, "missing", "log.db");
 
         ExternalRegistrationSupport.UpdateDatabase();
         await ExternalRegistrationSupport.PersistEventQueueItems("E1", new[] { PlayerData("1", "A", "B") });

@@ -5,19 +5,11 @@ using Xunit;
 
 namespace Tests;
 
-public class ExternalPlayerDatabaseTests : IDisposable
+public class ExternalPlayerDatabaseTests : TempFolderTest
 {
-    private readonly string _folder = Directory.CreateTempSubdirectory("players").FullName;
-
-    public void Dispose()
-    {
-        SqliteConnection.ClearAllPools();
-        Directory.Delete(_folder, true);
-    }
-
     private string PlayerFile()
     {
-        var path = Path.Combine(_folder, "players.db");
+        var path = Path.Combine(Folder, "players.db");
         using var connection = new SqliteConnection($"Data Source={path}");
         connection.Execute("CREATE TABLE PlayerNameDatabase (strID TEXT, Name TEXT, ID INTEGER, LastUpdate DATETIME);" +
             "INSERT INTO PlayerNameDatabase VALUES ('101', 'Ann Marie Lee', 101, '2026-01-05 10:00:00'), ('102', 'Smith', 102, '2026-02-01 09:30:00');");
@@ -43,7 +35,7 @@ public class ExternalPlayerDatabaseTests : IDisposable
     [Fact]
     public void Communicator_WithAMissingFile_GivesNothingAndKeepsTheError()
     {
-        var path = Path.Combine(_folder, "missing.db");
+        var path = Path.Combine(Folder, "missing.db");
         IExternalPlayerDataCommunication communicator = new ExternalPlayerDataBaseCommunicator(() => path);
 
         Assert.Null(communicator.GetPlayer(101));

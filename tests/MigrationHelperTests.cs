@@ -3,19 +3,11 @@ using Xunit;
 
 namespace Tests;
 
-public class MigrationHelperTests : IDisposable
+public class MigrationHelperTests : TempFolderTest
 {
-    private readonly string _folder = Directory.CreateTempSubdirectory("migration").FullName;
-
-    public void Dispose()
-    {
-        SqliteConnection.ClearAllPools();
-        Directory.Delete(_folder, true);
-    }
-
     private string NewDatabase(string name, params string[] statements)
     {
-        var connectionString = $"Data Source={Path.Combine(_folder, name)}";
+        var connectionString = $"Data Source={Path.Combine(Folder, name)}";
         using var connection = new SqliteConnection(connectionString);
         connection.Open();
         foreach (var statement in statements)
