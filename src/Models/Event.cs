@@ -113,13 +113,12 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
       /// </summary>
       public void SetSections(List<Section> sections)
       {
-         var mine = sections.Where(s => s.Event_Id == Id).ToList();
-         foreach (var section in mine)
+         foreach (var section in sections.Where(s => s.Event_Id == Id).ToList())
          {
             section.EventGuid = Guid;
          }
 
-         Sections = new SectionEntityList(mine);
+         Sections = new SectionEntityList(sections.Where(s => s.Event_Id == Id));
       }
 
       public override List<ConstraintDefinition> GetConstraints()
