@@ -36,8 +36,12 @@ string playerFile = Path.Combine(folder, "players.db");
 if (!File.Exists(playerFile))
 {
     using var connection = new SqliteConnection($"Data Source={playerFile}");
-    connection.Execute("CREATE TABLE PlayerNameDatabase (strID TEXT, Name TEXT, ID INTEGER, LastUpdate DATETIME);" +
-                       "INSERT INTO PlayerNameDatabase VALUES ('1042', 'Ann Lee', 1042, '2026-01-05 10:00:00'), ('2077', 'Bob de Vries', 2077, '2026-02-01 09:30:00');");
+    connection.Execute("CREATE TABLE PlayerNameDatabase (strID TEXT, Name TEXT, ID INTEGER, LastUpdate DATETIME);");
+    connection.Execute("INSERT INTO PlayerNameDatabase VALUES (@strID, @Name, @ID, @LastUpdate);", new[]
+    {
+        new { strID = "1042", Name = "Ann Lee", ID = 1042, LastUpdate = "2026-01-05 10:00:00" },
+        new { strID = "2077", Name = "Bob de Vries", ID = 2077, LastUpdate = "2026-02-01 09:30:00" }
+    });
 }
 IExternalPlayerDataCommunication players = new ExternalPlayerDataBaseCommunicator(() => playerFile);
 Console.WriteLine($"\nPlayers in {playerFile}:");

@@ -11,8 +11,12 @@ public class ExternalPlayerDatabaseTests : TempFolderTest
     {
         var path = Path.Combine(Folder, "players.db");
         using var connection = new SqliteConnection($"Data Source={path}");
-        connection.Execute("CREATE TABLE PlayerNameDatabase (strID TEXT, Name TEXT, ID INTEGER, LastUpdate DATETIME);" +
-            "INSERT INTO PlayerNameDatabase VALUES ('101', 'Ann Marie Lee', 101, '2026-01-05 10:00:00'), ('102', 'Smith', 102, '2026-02-01 09:30:00');");
+        connection.Execute("CREATE TABLE PlayerNameDatabase (strID TEXT, Name TEXT, ID INTEGER, LastUpdate DATETIME);");
+        connection.Execute("INSERT INTO PlayerNameDatabase VALUES (@strID, @Name, @ID, @LastUpdate);", new[]
+        {
+            new { strID = "101", Name = "Ann Marie Lee", ID = 101, LastUpdate = "2026-01-05 10:00:00" },
+            new { strID = "102", Name = "Smith", ID = 102, LastUpdate = "2026-02-01 09:30:00" }
+        });
         return path;
     }
 

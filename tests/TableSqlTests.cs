@@ -32,10 +32,11 @@ public class TableSqlTests
         foreach (var model in models)
             connection.Execute(model.CreationQuery());
 
-        var tables = connection.Query<string>("SELECT name FROM sqlite_master WHERE type = 'table' AND name <> 'sqlite_sequence'");
+        var tables = connection.Query<string>("SELECT name FROM sqlite_master WHERE type = @type AND name <> @skipped",
+            new { type = "table", skipped = "sqlite_sequence" });
         Assert.Equal(models.Select(m => m.GetTableName()).OrderBy(n => n), tables.OrderBy(n => n));
         var bridgemateColumns = connection.Query<(long cid, string name, string type, long notnull)>(
-            "SELECT cid, name, type, \"notnull\" FROM pragma_table_info('Bridgemate')").ToList();
+            "SELECT cid, name, type, \"notnull\" FROM pragma_table_info(@table)", new { table = "Bridgemate" }).ToList();
         Assert.Equal(new[] { "Section_Id", "TableNumber", "Direction", "SerialNumber", "BatteryLevel", "BmType", "CreateDate", "ModifyDate" },
             bridgemateColumns.Select(c => c.name));
         Assert.Equal(("STRING", 1L), (bridgemateColumns[3].type, bridgemateColumns[3].notnull));
@@ -51,7 +52,7 @@ public class TableSqlTests
         connection.Execute(player.AlterTableQuery(new List<string> { "FirstName", "Source" }));
         connection.Execute(player.AlterTableSingleColumnQuery("CreateDate"));
 
-        var columns = connection.Query<(string name, string type)>("SELECT name, type FROM pragma_table_info('Player')");
+        var columns = connection.Query<(string name, string type)>("SELECT name, type FROM pragma_table_info(@table)", new { table = "Player" });
         Assert.Equal(new[] { ("Id", "INTEGER"), ("FirstName", "STRING"), ("Source", "INTEGER"), ("CreateDate", "DATETIME") }, columns);
     }
 
