@@ -16,15 +16,6 @@ public class MigrationHelperTests : TempFolderTest
         return connectionString;
     }
 
-    private static long Scalar(SqliteConnection connection, string sql, string value = null)
-    {
-        using var command = connection.CreateCommand();
-        command.CommandText = sql;
-        if (value != null)
-            command.Parameters.AddWithValue("@value", value);
-        return Convert.ToInt64(command.ExecuteScalar() ?? 0L);
-    }
-
     [Fact]
     public void PrepareMigrateDataContext_LeavesTheConnectionOpenInWalMode_AndClearsTheLock()
     {
@@ -36,10 +27,8 @@ public class MigrationHelperTests : TempFolderTest
         Assert.True(MigrationHelper.PrepareMigrateDataContext(connection));
 
         Assert.Equal(System.Data.ConnectionState.Open, connection.State);
-        using var command = connection.CreateCommand();
-        command.CommandText = "PRAGMA journal_mode;";
-        Assert.Equal("wal", command.ExecuteScalar());
-        Assert.Equal(0, Scalar(connection, "SELECT COUNT(*) FROM __EFMigrationsLock;"));
+        Assert.Equal("wal", connection.ExecuteScalar<string>("PRAGMA journal_mode;"));
+        Assert.Equal(0, connection.ExecuteScalar<long>("SELECT COUNT(*) FROM __EFMigrationsLock;"));
     }
 
     [Fact]
@@ -48,11 +37,11 @@ public class MigrationHelperTests : TempFolderTest
         using var existing = new SqliteConnection(NewDatabase("existing.db", ("CREATE TABLE Boards (Id INTEGER);", null)));
         MigrationHelper.EnsureMigrationBaseline(existing, "Boards", "20250101_Initial", "10.0.15");
         MigrationHelper.EnsureMigrationBaseline(existing, "Boards", "20250101_Initial", "10.0.15");
-        Assert.Equal(1, Scalar(existing, "SELECT COUNT(*) FROM __EFMigrationsHistory WHERE MigrationId = @value;", "20250101_Initial"));
+        Assert.Equal(1, existing.ExecuteScalar<long>("SELECT COUNT(*) FROM __EFMigrationsHistory WHERE MigrationId = @id;", new { id = "20250101_Initial" }));
 
         using var fresh = new SqliteConnection(NewDatabase("fresh.db"));
         MigrationHelper.EnsureMigrationBaseline(fresh, "Boards", "20250101_Initial", "10.0.15");
-        Assert.Equal(0, Scalar(fresh, "SELECT COUNT(*) FROM sqlite_master WHERE name = @value;", "__EFMigrationsHistory"));
+        Assert.Equal(0, fresh.ExecuteScalar<long>("SELECT COUNT(*) FROM sqlite_master WHERE name = @name;", new { name = "__EFMigrationsHistory" }));
     }
 
     [Fact]
