@@ -29,7 +29,8 @@ public class EventModelTests
             new() { Id = 4, Section_Id = 10, TableNumber = 1, RoundNumber = 1, BoardNumber = 9 } };
         var devices = new List<Bridgemate> { new() { Section_Id = 10, TableNumber = 1, Direction = B3I_Direction.NS } };
         var settings = new List<BridgemateSetting> { new() { Section_Id = 10, TableNumber = 1, Direction = B3I_Direction.NS, Key = "Language", Value = "en" } };
-        var calls = new List<TDCall> { new() { Section_Id = 10, TableNumber = 1 } };
+        var calls = new List<TDCall> { new() { Section_Id = 10, TableNumber = 1, Direction = B3I_Direction.North },
+            new() { Section_Id = 10, TableNumber = 1, Direction = B3I_Direction.East } };
 
         events.ForEach(ev => ev.SetSections(sections));
         groups.ForEach(group => { group.SetHandrecords(handRecords); group.SetSections(sections); });
@@ -53,7 +54,7 @@ public class EventModelTests
         Assert.Equal("1234", Assert.Single(model.GetParticipations()).PlayerNumberId);
         var device = Assert.Single(model.GetBridgemates());
         Assert.Equal("en", device.Settings.Settings["Language"]);
-        Assert.Single(device.TDCalls);
+        Assert.Equal(2, device.TDCalls.Count);
         Assert.Equal(2, model.GetHandrecords(5).Count);
         Assert.Equal(3, model.GetHandrecords().Count);
 

@@ -72,6 +72,38 @@ public class TableSqlTests
         Assert.Equal("[Type],[Source],[Record_Id],[Processed]", new DataQueue(Builder).AllSqlTableFieldsEnumerationString(true, true));
         Assert.Equal("@Type,@Source,@Record_Id,@Processed", new DataQueue(Builder).AllTableValuesEnumerationString(true, true));
         Assert.Equal("@Section_Id,@TableNumber,@UpdateAction", BridgeTable.AllValuesEnumerationString());
+        Assert.Equal(new[] { "[Id]", "[SectionLetterId]", "[Section_Id]", "[TableNumber]", "[Direction]" }, new TDCall().AllSqlTableFields(false, true).Take(5));
+    }
+
+    [Fact]
+    public void InsertParameters_BindEveryValueByName()
+    {
+        using var connection = OpenInMemory();
+        connection.Execute("PRAGMA foreign_keys = OFF;" + new BoardResult(Builder).CreationQuery() + new Bridgemate(Builder).CreationQuery()
+            + new Section(Builder).CreationQuery());
+
+        connection.Execute("INSERT INTO BoardResult (Section_Id, TableNumber, RoundNumber, BoardNumber, ScoringSide, PairPlayer, PairSwitch, "
+            + "DeclarerDirection, Denomination, Level, Stake, Tricks, ScorePoint, LeadCardSuit, LeadCardCard, Completed, IsDeleted, CreateDate, "
+            + $"ModifyDate) VALUES ({BoardResult.AllValuesEnumerationString()})", new BoardResult { BoardNumber = 4, Completed = BoardResult.IsCompleted });
+        var device = new Bridgemate { Section_Id = 1, TableNumber = 2, Direction = B3I_Direction.NS, SerialNumber = "BM-7" };
+        connection.Execute($"INSERT INTO Bridgemate ({string.Join(",", Bridgemate.AllDbProperties)}) VALUES ({Bridgemate.AllValuesEnumerationString()})",
+            device.PersistableObject);
+        var section = new Section { Id = 3, Event_Id = 1, Letter = "A" };
+        connection.Execute($"INSERT INTO Section ({string.Join(",", Section.AllDbProperties)}) VALUES ({Section.AllValuesEnumerationString()})",
+            section.PersistableObject);
+
+        Assert.Equal((4L, 1L), connection.QuerySingle<(long, long)>("SELECT BoardNumber, Completed FROM BoardResult"));
+        Assert.Equal("BM-7", connection.ExecuteScalar<string>("SELECT SerialNumber FROM Bridgemate"));
+        Assert.Equal("A", connection.ExecuteScalar<string>("SELECT Letter FROM Section WHERE Id = @Id", new { section.Id }));
+    }
+
+    [Fact]
+    public void ModelsMadeForTheirSql_GiveEmptyContents()
+    {
+        Assert.Equal(0, new BridgemateSetting(Builder).NumberOfSettings);
+        var board = new Board(Builder);
+        Assert.Empty(board.GetBoardResultsByBoard());
+        Assert.Equal("Section '', table 0, round 0, boards: ", board.ToString());
     }
 
     [Fact]

@@ -28,14 +28,11 @@ public class Board : Model,ITableDefinition
         BoardIds = boardNumbers.ToList();
     }
 
-    /// <summary>
-    /// Only this constructor creates BoardResults; the query-builder constructor leaves it unset.
-    /// </summary>
     public Board() => BoardResults = new BoardResultEntityList();
 
     public Board(IQueryBuilder queryBuilder) : base(queryBuilder)
     {
-        
+        BoardResults = new BoardResultEntityList();
     }
 
     #endregion constructors
@@ -62,7 +59,7 @@ public class Board : Model,ITableDefinition
 
     #endregion primary key
 
-    public List<int> BoardIds { get; set; } = null!;
+    public List<int> BoardIds { get; set; } = new();
     public BoardResultEntityList BoardResults { get; set; }
 
     /// <summary>

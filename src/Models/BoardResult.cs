@@ -74,7 +74,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
                 "ScorePoint",
                 "LeadCardSuit",
                 "LeadCardCard",
-                "IsCompleted",
+                "Completed",
                 "IsDeleted",
                 "Date_Created_Text",
                 "Date_Modified_Text"
@@ -359,14 +359,14 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         }
 
         /// <summary>
-        /// Tuple of the values that are written to the database. It leaves out the Id because that
-        /// column auto-increments.
+        /// Parameter object of the values that are written to the database. It leaves out the Id
+        /// because that column auto-increments.
         /// </summary>
-        public object PersistableObject =>
-            (Section_Id, TableNumber, RoundNumber, BoardNumber, ScoringSide, PairPlayer, PairSwitch,
+        public object PersistableObject => new {
+            Section_Id, TableNumber, RoundNumber, BoardNumber, ScoringSide, PairPlayer, PairSwitch,
             DeclarerDirection, Denomination, Level, Stake, Tricks, ScorePoint, LeadCardSuit, LeadCardCard, Completed,
             IsDeleted, Guid, Source, SuspiciousContract,
-            CreateDate, ModifyDate);
+            CreateDate, ModifyDate};
 
         public bool HasSuspiciousContact { get; set; } = false;
 

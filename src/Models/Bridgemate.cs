@@ -115,9 +115,9 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         public TDCallsEntityList TDCalls { get; set; } = null!;
 
-        public object PersistableObject => (
+        public object PersistableObject => new {
             Section_Id, TableNumber,Direction, SerialNumber, BatteryLevel, BmType,
-            CreateDate, ModifyDate);
+            CreateDate, ModifyDate};
 
         public static string AllValuesEnumerationString() => AllDbProperties.ToEnumerationString(",", "@", "");
 

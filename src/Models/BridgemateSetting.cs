@@ -27,7 +27,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         public BridgemateSetting(IQueryBuilder queryBuilder) : base(queryBuilder)
         {
-
+            Settings = new Dictionary<string, string?>();
         }
 
         public BridgemateSetting(string? sectionLetter, int tableNumber, B3I_Direction direction,

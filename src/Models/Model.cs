@@ -189,9 +189,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         public string AddConstraintsQuery()
         {
-            // The table here is the CLR type name, not GetTableName(), so the two must agree for
-            // this statement to hit the right table.
-            string creationquery = $"Alter Table  [{GetType().Name}] ";
+            string creationquery = $"Alter Table  [{GetTableName()}] ";
             bool addcomma = false;
             // With no constraints the result is only "Alter Table [X] " with no action, and " Add
             // " is written once before the first constraint.
@@ -217,7 +215,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         }
         public string RemoveConstraintsQuery()
         {
-            string creationquery = $"Alter Table  [{GetType().Name}] ";
+            string creationquery = $"Alter Table  [{GetTableName()}] ";
             bool addcomma = false;
             bool doneAlter = true;
             foreach (var constraint in GetConstraints())

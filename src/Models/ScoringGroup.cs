@@ -85,9 +85,9 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         }
         /// <summary>
-        /// Tuple order matches the column order in the table comment above.
+        /// Member order matches the column order in the table comment above.
         /// </summary>
-        public object PersistableObject => (Id, ScoringMethod, this.CreateDate, this.ModifyDate);
+        public object PersistableObject => new { Id, ScoringMethod, this.CreateDate, this.ModifyDate };
 
         /// <summary>
         /// ScoringGroup references no other table, so it declares no constraints.

@@ -162,9 +162,9 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         }
 
         /// <summary>
-        /// Tuple order follows the FieldRank order of the mapped columns.
+        /// Member order follows the FieldRank order of the mapped columns.
         /// </summary>
-        public object PersistableObject => (this.Id, this.Event_Id, this.Letter, this.SectionName, this.ScoringGroup_Id, this.Winners, this.GameType, this.MovingGroup, this.CombiSectionNS, this.CombiSectionEW, this.Location, this.Guid, this.RoundDuration, this.CreateDate, this.ModifyDate);
+        public object PersistableObject => new { this.Id, this.Event_Id, this.Letter, this.SectionName, this.ScoringGroup_Id, this.Winners, this.GameType, this.MovingGroup, this.CombiSectionNS, this.CombiSectionEW, this.Location, this.Guid, this.RoundDuration, this.CreateDate, this.ModifyDate };
 
         public static string AllValuesEnumerationString() => AllDbProperties.ToEnumerationString(",", "@");
 

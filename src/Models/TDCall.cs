@@ -26,10 +26,9 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         }
 
         /// <summary>
-        /// Keyed by section letter and table only, so two calls from different directions at one
-        /// table share a key.
+        /// Keyed by section letter, table and direction, so each device at a table keeps its own call.
         /// </summary>
-        public override object HashKey => (this.SectionLetterId, this.TableNumber);
+        public override object HashKey => (this.SectionLetterId, this.TableNumber, this.Direction);
 
         public static string TableName { get { return "[TDCall]"; } }
         //Table: TDCall
@@ -45,9 +44,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         //);
         [ColumnProperties(PropertyDestination = PropertyDbDestination.KeyField, FieldRank = 0, IsPrimaryKey = true, IsAutoIncrement = true)]
         public int Id { get => _id; set => _id = value; }
-        /// <summary>
-        /// Carries no column attribute, although the table comment lists this column.
-        /// </summary>
+        [ColumnProperties(PropertyDestination = PropertyDbDestination.KeyField, FieldRank = 0, NotNull = true)]
         public string SectionLetterId { get => _sectionLetterId; set => _sectionLetterId = value; }
 
         [ColumnProperties(PropertyDestination = PropertyDbDestination.KeyField, FieldRank = 1, NotNull = true)]
