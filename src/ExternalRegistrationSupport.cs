@@ -310,7 +310,7 @@ public static class ExternalRegistrationSupport
         // A record flagged Erased is read back as a deletion even if its item type says otherwise.
         if (record.ItemType == EventQueueItemType.DeleteBoardResult || record.Erased)
             return new DeleteBoardResultEventQueueItem(record.SessionGuid, record.ServerId, record.Source,
-                record.SectionLetters, record.TableNumber, record.DeclarerDirection,
+                record.SectionLetters, record.TableNumber, B3I_Direction.NS,
                 record.RoundNumber, record.BoardNumber, record.TimeStamp);
 
         // Reverses the column split done in ToRecord: the stored contract parts are put back on a

@@ -293,8 +293,8 @@ public static class MigrationHelper
         }
     }
     /// <summary>
-    /// Returns true when rows were deleted or when the delete threw, for example because the table
-    /// is missing. Returns false when the table exists but is already empty.
+    /// Returns true when rows were deleted or when the table is missing. Returns false when the
+    /// table exists but is already empty, or when the delete fails, for example on a busy database.
     /// </summary>
     public static bool EnsureMigrationLockIsClear(string connectionString)
     {
@@ -309,10 +309,14 @@ public static class MigrationHelper
             var rowsAffected = command.ExecuteNonQuery();
             return rowsAffected > 0; // Returns true if rows were affected
         }
-        catch
+        catch (SqliteException ex) when (ex.SqliteErrorCode == SQLitePCL.raw.SQLITE_ERROR)
         {
             // If the table doesn't exist, consider it "cleared"
             return true;
+        }
+        catch
+        {
+            return false;
         }
     }
     #endregion
