@@ -28,11 +28,13 @@ public class Board : Model,ITableDefinition
         BoardIds = boardNumbers.ToList();
     }
 
-    public Board() => BoardResults = new BoardResultEntityList();
+    public Board()
+    {
+    }
 
     public Board(IQueryBuilder queryBuilder) : base(queryBuilder)
     {
-        BoardResults = new BoardResultEntityList();
+        
     }
 
     #endregion constructors
@@ -60,7 +62,7 @@ public class Board : Model,ITableDefinition
     #endregion primary key
 
     public List<int> BoardIds { get; set; } = new();
-    public BoardResultEntityList BoardResults { get; set; }
+    public BoardResultEntityList BoardResults { get; set; } = new();
 
     /// <summary>
     /// Hashes by section letter rather than Section_Id, and leaves out the board number, so boards

@@ -22,12 +22,11 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         public BridgemateSetting()
         {
-            Settings = new Dictionary<string, string?>();
         }
 
         public BridgemateSetting(IQueryBuilder queryBuilder) : base(queryBuilder)
         {
-            Settings = new Dictionary<string, string?>();
+
         }
 
         public BridgemateSetting(string? sectionLetter, int tableNumber, B3I_Direction direction,
@@ -92,7 +91,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
             set => _numberOfSettings = value;
         }
 
-        public Dictionary<string, string?> Settings { get; set; }
+        public Dictionary<string, string?> Settings { get; set; } = new();
 
         /// <summary>
         /// Settings rows require an existing Bridgemate row with the same section, table and
