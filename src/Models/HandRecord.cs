@@ -303,50 +303,50 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 		private string _westClubs;
 
 		/// <summary>
-		/// The value 255 here matches NoDoubleDummyValue; if one changes without the other,
-		/// HasHandEvaluationData no longer recognises an unset row.
+		/// Every trick count starts at NoDoubleDummyValue, which HasHandEvaluationData reads as an
+		/// unset row.
 		/// </summary>
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 27)]
-		public int dd_NorthSpades { get; set; } = 255;
+		public int dd_NorthSpades { get; set; } = NoDoubleDummyValue;
 
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 28)]
-		public int dd_NorthHearts { get; set; } = 255;
+		public int dd_NorthHearts { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 29)]
-		public int dd_NorthDiamonds { get; set; } = 255;
+		public int dd_NorthDiamonds { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 30)]
-		public int dd_NorthClubs { get; set; } = 255;
+		public int dd_NorthClubs { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 31)]
-		public int dd_NorthNoTrump { get; set; } = 255;
+		public int dd_NorthNoTrump { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 32)]
-		public int dd_EastSpades { get; set; } = 255;
+		public int dd_EastSpades { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 33)]
-		public int dd_EastHearts { get; set; } = 255;
+		public int dd_EastHearts { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 34)]
-		public int dd_EastDiamonds { get; set; } = 255;
+		public int dd_EastDiamonds { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 35)]
-		public int dd_EastClubs { get; set; } = 255;
+		public int dd_EastClubs { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 36)]
-		public int dd_EastNoTrump { get; set; } = 255;
+		public int dd_EastNoTrump { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 37)]
-		public int dd_SouthSpades { get; set; } = 255;
+		public int dd_SouthSpades { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 38)]
-		public int dd_SouthHearts { get; set; } = 255;
+		public int dd_SouthHearts { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 39)]
-		public int dd_SouthDiamonds { get; set; } = 255;
+		public int dd_SouthDiamonds { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 40)]
-		public int dd_SouthClubs { get; set; } = 255;
+		public int dd_SouthClubs { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 41)]
-		public int dd_SouthNoTrump { get; set; } = 255;
+		public int dd_SouthNoTrump { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 42)]
-		public int dd_WestSpades { get; set; } = 255;
+		public int dd_WestSpades { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 43)]
-		public int dd_WestHearts { get; set; } = 255;
+		public int dd_WestHearts { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 44)]
-		public int dd_WestDiamonds { get; set; } = 255;
+		public int dd_WestDiamonds { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 45)]
-		public int dd_WestClubs { get; set; } = 255;
+		public int dd_WestClubs { get; set; } = NoDoubleDummyValue;
 		[ColumnProperties(PropertyDestination = PropertyDbDestination.ValueField, FieldRank = 46)]
-		public int dd_WestNoTrump { get; set; } = 255;
+		public int dd_WestNoTrump { get; set; } = NoDoubleDummyValue;
 
 		/// <summary>
 		/// Last value field; FieldRank runs 11 to 47 for the value columns, leaving 0 to 2 for the
@@ -431,7 +431,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 		/// </summary>
 		public BridgeHandrecord GetHandrecord()
 		{
-			var handrecord = new BridgeHandrecord() {
+			return new BridgeHandrecord() {
 				NorthSpades = NorthSpades.ToCardEnum(HandRecord.Cards),
 				NorthHearts = NorthHearts.ToCardEnum(HandRecord.Cards),
 				NorthDiamonds = NorthDiamonds.ToCardEnum(HandRecord.Cards),
@@ -449,8 +449,6 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 				WestDiamonds = WestDiamonds.ToCardEnum(HandRecord.Cards),
 				WestClubs = WestClubs.ToCardEnum(HandRecord.Cards),
 			};
-
-			return handrecord;
 		}
 
 		/// <summary>
@@ -691,15 +689,15 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
 		public override List<ConstraintDefinition> GetConstraints()
 		{
-			var l = new List<ConstraintDefinition>();
+			var constraints = new List<ConstraintDefinition>();
 
 			// Foreign key from ScoringGroup_Id to ScoringGroup.Id; both cascade flags are true, so
 			// deleting or renumbering a scoring group carries through to its hand records.
-			var c1 = new ConstraintDefinition("fkscoringgroup", true, false, new List<string> { "ScoringGroup_Id" },
+			var constraintDefinition = new ConstraintDefinition("fkscoringgroup", true, false, new List<string> { "ScoringGroup_Id" },
 				"ScoringGroup", new List<string> { "Id" }, true, true);
-			l.Add(c1);
+			constraints.Add(constraintDefinition);
 
-			return l;
+			return constraints;
 		}
 
 		public override string GetTableName()
