@@ -95,8 +95,8 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
             {
                 // Field details are read from the ColumnProperties attribute, whatever other
                 // attributes (such as the compiler's nullable marks) the property carries.
-                var deleteattributes = prop.CustomAttributes.First(ca => ca.AttributeType == typeof(ColumnProperties));
-                List<CustomAttributeNamedArgument> attributes = deleteattributes.NamedArguments.ToList();
+                var columnAttribute = prop.CustomAttributes.First(ca => ca.AttributeType == typeof(ColumnProperties));
+                List<CustomAttributeNamedArgument> attributes = columnAttribute.NamedArguments.ToList();
                 int fieldRank = GetFieldInfoIntValue(attributes, "FieldRank") ;
                 DatabaseFieldInformation info = new DatabaseFieldInformation(prop.Name, prop.PropertyType.Name, fieldRank, GetFieldInfoBoolValue(attributes, "IsPrimaryKey"), GetFieldInfoBoolValue(attributes, "IsAutoIncrement"), GetFieldInfoBoolValue(attributes, "NotNull"), GetFieldInfoBoolValue(attributes, "IsUnique"), GetFieldInfoBoolValue(attributes, "DefaultValueNow"));
                 result.Add(info);

@@ -150,19 +150,19 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         /// </summary>
         public static string AllFieldsForSelect(string alias)
         {
-            var result = "";
+            var prefix = "";
             if (alias != "")
             {
-                result = alias + ".";
+                prefix = alias + ".";
             }
 
-            return $"{result}{nameof(Id)} As DatabaseId, " +
-                   $"{result}{nameof(PlayerNumber)} As {nameof(PlayerNumber)}, " +
-                   $"{result}{nameof(FirstName)} As {nameof(FirstName)}, " +
-                   $"{result}{nameof(LastName)} As {nameof(LastName)}, " +
-                   $"{result}{nameof(CountryCode)} As {nameof(CountryCode)}, " +
-                   $"{result}[{nameof(CreateDate)}] As [{nameof(CreateDate)}], " +
-                   $"{result}[{nameof(ModifyDate)}] As [{nameof(ModifyDate)}] " +
+            return $"{prefix}{nameof(Id)} As DatabaseId, " +
+                   $"{prefix}{nameof(PlayerNumber)} As {nameof(PlayerNumber)}, " +
+                   $"{prefix}{nameof(FirstName)} As {nameof(FirstName)}, " +
+                   $"{prefix}{nameof(LastName)} As {nameof(LastName)}, " +
+                   $"{prefix}{nameof(CountryCode)} As {nameof(CountryCode)}, " +
+                   $"{prefix}[{nameof(CreateDate)}] As [{nameof(CreateDate)}], " +
+                   $"{prefix}[{nameof(ModifyDate)}] As [{nameof(ModifyDate)}] " +
                    $" ";
         }
 
