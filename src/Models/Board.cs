@@ -76,7 +76,6 @@ public class Board : Model,ITableDefinition
     /// </summary>
     public Dictionary<int, BoardResultEntityList> GetBoardResultsByBoard() =>
         BoardResults.GroupBy(boardResult => boardResult.BoardNumber)
-            .Select(groupedBoards => groupedBoards)
             .ToDictionary(grp => grp.Key, grp => new BoardResultEntityList(grp));
 
     public override string ToString() =>

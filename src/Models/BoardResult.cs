@@ -94,7 +94,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
             const string directionParameterName = "{0}";
             const string scoringSideParameterName = "{1}";
 
-            string oneDirectionClause = $"( {columnNameQuoted} = {directionParameterName} AND {"ScoringSide"} = {scoringSideParameterName} )";
+            string oneDirectionClause = $"( {columnNameQuoted} = {directionParameterName} AND ScoringSide = {scoringSideParameterName} )";
 
             string contractClauseInPairPosition =
                 string.Format(provider: null,
@@ -457,11 +457,10 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
 
         public string LogFileText(string sectionLetters, BridgeContract contract, int? pairNS = null, int? pairEW = null)
         {
-            var u = Bridgemate3Support.BoardResultLogFileText(sectionLetters, contract,
+            return Bridgemate3Support.BoardResultLogFileText(sectionLetters, contract,
                 TableNumber, RoundNumber, BoardNumber,
                 DeclarerDirection, LeadCardCard, LeadCardSuit,
                 IsDeleted, pairNS: pairNS, pairEW: pairEW, scoringSide:B3I_ScoringSide.All);
-            return u;
         }
 
         /// <summary>

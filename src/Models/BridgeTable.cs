@@ -234,8 +234,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
       /// </summary>
       public BridgeTable GetTable(int tableNumber)
       {
-         var table = this.SingleOrDefault(tbl => tbl.TableNumber == tableNumber);
-         return table;
+         return this.SingleOrDefault(tbl => tbl.TableNumber == tableNumber);
       }
    }
 }

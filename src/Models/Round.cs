@@ -127,9 +127,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
                 throw new ArgumentOutOfRangeException(nameof(boardNumbers), "The boardnumbers must be larger than zero.");
             }
 
-            var board = new Board(SectionLetterId, TableNumber, RoundNumber, boardNumbers);
-
-            Boards = board;
+            Boards = new Board(SectionLetterId, TableNumber, RoundNumber, boardNumbers);
         }
 
         public Movement GetMovement(B3I_Moment moment = B3I_Moment.Full)

@@ -151,8 +151,7 @@ namespace BellaLin.Bridgemate3.DapperGeneralSupport.Models
         /// </summary>
         public void SetScoringType(List<ScoringGroup> scoringGroups)
         {
-            var scoringMethod = scoringGroups.Where(s => s.Id == ScoringGroup_Id).Select(s => s.ScoringMethod).Single();
-            IntendedScoringType = scoringMethod;
+            IntendedScoringType = scoringGroups.Where(s => s.Id == ScoringGroup_Id).Select(s => s.ScoringMethod).Single();
         }
 
         public void SetTables(List<BridgeTable> bridgeTables)
