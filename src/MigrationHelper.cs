@@ -253,7 +253,7 @@ public static class MigrationHelper
         return cmd.ExecuteScalar() != null;
     }
 
-    #region Private Methods
+    #region Migration lock
     /// <summary>
     /// Open sits outside the try, so a database that cannot be opened throws to the caller. Any
     /// query error after that is reported as "no lock".
